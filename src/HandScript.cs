@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HandScript : MonoBehaviour
+{
+    public GameObject closeCam;
+
+
+    private void Update()
+    {
+        transform.LookAt(closeCam.transform.forward * GameObject.FindWithTag("Player").GetComponent<Player>().CurrentGun.range);
+    }
+}

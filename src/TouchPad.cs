@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Turns screen drags into aim input for the Player found by tag.
+/// </summary>
+public class TouchPad : MonoBehaviour, IDragHandler {
+	private Player fpsMotor;
+  public float TouchSensMult = 0.05f;
+  Vector2 dragDelta;
+
+	// Use this for initialization
+	void Start () {
+    fpsMotor = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+  }
+
+  // Update is called once per frame
+  void Update () {
+    // No Player in MainMenu
+    if (SceneManager.GetActiveScene().name != "MainMenu" && !fpsMotor) {
+      fpsMotor = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+    }
+
+    if (fpsMotor) {
+      Vector2 delta = Vector2.zero;
+      delta = dragDelta;
+      // Drag pixels scale by TouchSensMult: a 20 px drag with 0.05 aims by 1.
+      fpsMotor.Aim(new Vector2(delta.x, delta.y) * TouchSensMult);
+
+      // Cleared after use so one drag event moves the aim once, not every frame.
+      dragDelta = new Vector2(0f, 0f);
+    }
+  }
+
+  public void OnDrag (PointerEventData data) {
+    dragDelta = data.delta;
+  }
+}
