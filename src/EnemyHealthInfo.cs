@@ -27,8 +27,7 @@ public class EnemyHealthInfo : MonoBehaviour
     //Checks for health and reduces health bar for each hit.
     public void TraceHealth(GameObject enemy, float damage)
     {
-        // The fill drops by the enemy's remaining health, not by the damage passed in.
-        healthBar.GetComponent<Image>().fillAmount -= enemy.GetComponent<Enemy>().health;
+        healthBar.GetComponent<Image>().fillAmount -= damage;
 
         if (healthBar.GetComponent<Image>().fillAmount <= 0)
         {

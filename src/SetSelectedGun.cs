@@ -6,13 +6,13 @@ public class SetSelectedGun : MonoBehaviour {
     public Sprite[] guns;
 
     /// <summary>
-    /// Reads the "Level" preference every frame, so it must be a valid index into guns.
+    /// Reads the "GunIndex" preference every frame, so it must be a valid index into guns.
     /// </summary>
     void Update()
     {
         if (gameObject.activeSelf)
         {
-            GetComponent<Image>().sprite = guns[PlayerPrefs.GetInt("Level")];
+            GetComponent<Image>().sprite = guns[PlayerPrefs.GetInt("GunIndex")];
         }
     }
 }

@@ -116,7 +116,7 @@ public class TransitionManager : MonoBehaviour {
     }
 
     if (id == "AdsBuyButton") {
-      InAppPurchase.Purchase(id);
+      InAppPurchase.Purchase("ads_remove");
     }
 
     // Coin packs pass the button id as the purchase product id.
