@@ -339,4 +339,19 @@ public class MenuTests : Harness
         Do("wait 5");
         Assert.Contains("Analytics event: Scene 1 | Level: 2 | Total Enemy: 3 | Killed: 0 (1)", log.ToString());
     }
+
+    [Fact]
+    public void J34_developer_keys_unlock_give_coins_clear_the_prefs_and_s_saves_a_screenshot()
+    {
+        string folder = Get<Screenshot>("MainMenu").path;
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Do("key I");
+        Assert.Equal(new[] { 4, 4, 1, 4 }, new[] { Pref("Level3"), Pref("WaveIndex"), Pref("Level"), Pref("Tutorial") });
+        Do("key Space");
+        Assert.Equal(100000, Pref("TotalCoins"));
+        Do("key S");
+        Assert.Single(Directory.GetFiles(folder, "*.png"));
+        Do("key Delete");
+        Assert.False(PlayerPrefs.HasKey("TotalCoins") || PlayerPrefs.HasKey("Volume"));
+    }
 }

@@ -461,4 +461,177 @@ public class PlayTests : Harness
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.True(Find("MainMenuPanel"));
     }
+
+    static bool Hinted(string button) { return Find(button) && Find(button).transform.GetChild(1).gameObject.activeSelf; }
+
+    [Fact]
+    public void J32_the_first_run_tutorial_walks_its_steps_in_order_spends_no_ammo_and_then_writes_the_tutorial_pref()
+    {
+        Mission(1, 1, false);
+        Do("drag 2 0");
+        Assert.False(Find("StandButton") || Find("HandBG"));
+        Do("wait 2.5");
+        Assert.True(Find("HandBG"));
+        Do("drag 2 0");
+        Assert.True(Hinted("StandButton"));
+        Do("tap StandButton");
+        Assert.True(Hinted("FireButton"));
+        Assert.False(Find("CrouchButton"));
+        Do("down FireButton", "wait 2");
+        Assert.True(Hinted("CrouchButton"));
+        Assert.False(Find("FireButton"));
+        Do("tap CrouchButton");
+        Assert.True(Hinted("ReloadButton"));
+        Do("tap ReloadButton", "wait 3");
+        Assert.True(Hinted("ZoomButton"));
+        Do("down FireButton", "wait 0.5");
+        Assert.False(Find("SwitchButton"));
+        Do("tap ZoomButton", "wait 0.3");
+        Assert.True(Hinted("SwitchButton"));
+        Do("tap SwitchButton");
+        Assert.True(Hinted("GrenadeButton"));
+        Do("tap GrenadeButton", "wait 1");
+        Assert.True(Hinted("NextButton"));
+        Do("tap NextButton", "wait 2");
+        Assert.True(Hinted("PreviousButton"));
+        Do("tap PreviousButton", "wait 2");
+        Assert.True(Find("PrecisionHint"));
+        Do("tap StandButton", "wait 1");
+        Assert.False(Find("FireButton"));
+        Do("wait 2.5");
+        Assert.True(Find("FireButton"));
+        Assert.False(PlayerPrefs.HasKey("Tutorial"));
+        Do("down FireButton");
+        Assert.Equal(1, Pref("Tutorial"));
+        Assert.False(Find("PrecisionHint"));
+        Assert.Equal(30, Player.CurrentGun.ammo);
+    }
+
+    [Fact]
+    public void J33_the_last_enemy_gets_the_special_bullet_in_slow_motion_which_kills_it_and_then_goes()
+    {
+        Mission(1, 2);
+        Enemy last = At(0f, 20f);
+        foreach (Enemy e in Enemies.Where(e => e != last)) e.Die(e.transform, 1000);
+        Do("tap StandButton", "down FireButton", "up FireButton");
+        GameObject bullet = Find("SpecialBullet(Clone)");
+        Camera effect = bullet.GetComponentInChildren<Camera>();
+        Assert.Equal(100, last.health);
+        Do("wait 0.1");
+        Assert.True(Time.timeScale < 0.2f);
+        for (int i = 0; i < 40 && last.isAlive; i++) Do("wait 0.5");
+        Assert.False(last.isAlive);
+        Assert.True(bullet && effect);
+        Do("wait 3.1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(bullet || effect);
+        Assert.True(Player.IsCrouched);
+    }
+
+    [Fact]
+    public void J35_timed_messages_blink_rotation_self_destruction_hands_save_paths_and_singletons_that_survive_a_reload()
+    {
+        Mission(1, 1);
+        ScreenManager.GetChild("HudPanel", "ReloadMessage").GetComponent<Deactivator>().Activate();
+        Assert.False(Find("Crosshair"));
+        Do("wait 1.9");
+        Assert.True(Find("ReloadMessage"));
+        Do("wait 0.2");
+        Assert.False(Find("ReloadMessage"));
+        Assert.True(Find("Crosshair"));
+        GameObject hint = Find("Crosshair").transform.GetChild(1).gameObject;
+        hint.SetActive(true);
+        Do("wait 0.1");
+        Assert.True(hint.GetComponent<Image>().enabled);
+        Do("wait 0.3");
+        Assert.False(hint.GetComponent<Image>().enabled);
+        Transform fan = Find("Fan").transform;
+        float turned = fan.eulerAngles.y;
+        Do("wait 0.5");
+        Assert.Equal((turned + 180f) % 360f, fan.eulerAngles.y, 0);
+        Player.ActivateFire();
+        Do("wait 0.04");
+        Player.DeactivateFire();
+        GameObject effect = Find("FireEffect(Clone)");
+        Assert.True(effect);
+        Do("wait 0.3");
+        Assert.False(effect);
+        Transform hands = Find("Hands").transform;
+        Assert.True(Vector3.Distance(hands.forward, (Player.closeCam.transform.forward * Player.CurrentGun.range - hands.position).normalized) < 0.01f);
+
+        Application.platform = RuntimePlatform.Android;
+        Application.persistentDataPath = "/data/game/files";
+        Assert.Equal("/data/game/save.dat", Game.GetSavePath("save.dat"));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Application.dataPath = "/var/app/Game.app/Data";
+        Assert.Equal("/var/app/Documents/save.dat", Game.GetSavePath("save.dat"));
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Application.dataPath = "/opt/game/Game_Data";
+        Assert.Equal("/opt/game/save.dat", Game.GetSavePath("save.dat"));
+
+        SceneManager.LoadScene("Scene 1");
+        Do("wait 0.1");
+        Assert.Single(Object.FindObjectsOfType<DontDestroyTransitionManager>());
+        Assert.Single(Object.FindObjectsOfType<DontDestroyEventSystem>());
+        Assert.Single(Object.FindObjectsOfType<DontDestroyCanvas>());
+        Assert.Single(Object.FindObjectsOfType<ScreenManager>());
+        Assert.True(ScreenManager.Instance.transform.GetChild(0).gameObject.activeSelf == false && Find("HudPanel"));
+    }
+
+    [Fact]
+    public void J36_public_calls_hide_and_peek_freeze_cameras_quick_effect_ray_enemy_calls_pause_and_the_health_info_panel()
+    {
+        Mission(1, 2);
+        Animator anim = Player.GetComponent<Animator>();
+        int[] dirs = new int[3];
+        for (int i = 0; i < 3; i++) { Player.ToggleHide(); dirs[i] = anim.GetInteger("HideDir"); }
+        Assert.Equal(new[] { -1, -2, -1 }, dirs);
+        Assert.Equal("Wave2", Player.GetRayCast().name);
+        Player.Freeze();
+        Do("tap NextButton", "wait 1");
+        Assert.Equal(0f, Player.transform.position.x, 2);
+        Player.Unfreeze();
+        Do("wait 1.5");
+        Assert.Equal(6f, Player.transform.position.x, 2);
+        Player.ToggleHide();
+        Assert.Equal(1, anim.GetInteger("HideDir"));
+        Player.NearCamera();
+        Assert.True(Player.closeCam.enabled && !Player.cam.enabled);
+        Player.FarCamera();
+        Assert.True(Player.cam.enabled && !Player.closeCam.enabled);
+        Vector3 close = Player.closeCam.transform.position, target = Player.transform.GetChild(4).position;
+        Player.QuicCamEffect();
+        Assert.Equal(Vector3.Distance(close, target) - 5f / 30f, Vector3.Distance(Player.closeCam.transform.position, target), 3);
+
+        Enemy walker = Enemies.First(e => e.patrol);
+        GameObject point = walker.TargetPath;
+        walker.Previous();
+        Assert.NotSame(point, walker.TargetPath);
+        walker.Previous();
+        Assert.Same(point, walker.TargetPath);
+        walker.Alert();
+        walker.UnAlert();
+        Assert.True(walker.patrol && walker.GetComponent<Animator>().GetBool("Patrol"));
+        Assert.Equal(3f, walker.GetComponent<NavMeshAgent>().speed);
+        walker.Throw();
+        Assert.True(walker.GetComponent<Animator>().GetBool("Throw"));
+
+        Game.Pause();
+        Assert.Equal(0f, Time.timeScale);
+        Game.Release();
+        Assert.Equal(1f, Time.timeScale);
+
+        EnemyHealthInfo info = ScreenManager.GetChild("HudPanel", "EnemyHealth").GetComponent<EnemyHealthInfo>();
+        info.Show();
+        info.healthBar.GetComponent<Image>().fillAmount = 1f;
+        info.TraceHealth(walker.gameObject, 0.25f);
+        Assert.Equal(0.75f, info.healthBar.GetComponent<Image>().fillAmount);
+        Assert.True(info.rootPanel.activeSelf);
+        info.TraceHealth(walker.gameObject, 0.75f);
+        Assert.False(info.rootPanel.activeSelf);
+        info.Show();
+        Assert.True(info.rootPanel.activeSelf);
+        info.Hide();
+        Assert.False(info.rootPanel.activeSelf);
+    }
 }
