@@ -22,6 +22,8 @@ public static class Program
     /// <summary>Loads the first scene, as Unity does when the game starts.</summary>
     public static void Start()
     {
+        Application.bundleIdentifier = "com.example.covershooter";
+        Application.companyName = "Example Studio";
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
         Engine.Frame();
@@ -125,7 +127,7 @@ public static class Program
     }
 
     /// <summary>The screen as text: the active panels and controls of every canvas, with texts, fills and values.</summary>
-    public static void Show()
+    static void Show()
     {
         Console.WriteLine("Scene " + SceneManager.GetActiveScene().name);
         foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>()) Show(canvas.transform, "");

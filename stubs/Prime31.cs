@@ -8,10 +8,7 @@ using UnityEngine;
 
 namespace Prime31
 {
-    public class P31Error
-    {
-        public string message;
-    }
+    public class P31Error { }
 
     public static class FacebookManager
     {
@@ -49,10 +46,7 @@ namespace Prime31
         public string productId;
     }
 
-    public class GoogleSkuInfo
-    {
-        public string productId;
-    }
+    public class GoogleSkuInfo { }
 
     public static class GoogleIABManager
     {
@@ -82,7 +76,7 @@ namespace Prime31
         public static void queryInventory(string[] skus)
         {
             GoogleIABManager.InventoryQueried(owned.Select(p => new GooglePurchase { productId = p }).ToList(),
-                skus.Select(s => new GoogleSkuInfo { productId = s }).ToList());
+                skus.Select(s => new GoogleSkuInfo()).ToList());
         }
 
         public static void purchaseProduct(string sku)

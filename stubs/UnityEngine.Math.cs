@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: vectors, rotations, colours and random numbers (Unity's left-handed axes, y up, z forward).
 // Not Unity's code; only what the game's scripts, the console host and the tests call.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -47,8 +46,6 @@ namespace UnityEngine
 
         // The scripts slerp positions only to ease a camera toward a point, which a straight blend shows the same.
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
     }
 
     public struct Quaternion

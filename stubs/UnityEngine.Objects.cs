@@ -25,20 +25,12 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
             go.transform.root.gameObject.keep = true;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            return Instantiate(original, source.transform.position, source.transform.rotation);
         }
 
         // Copies the whole hierarchy with its components' fields; references into the copied hierarchy point into the copy.

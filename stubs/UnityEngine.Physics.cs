@@ -40,14 +40,11 @@ namespace UnityEngine
     {
         public Transform transform;
         public Vector3 point;
-        public float distance;
-        public Collider collider;
     }
 
     public class Collision
     {
         public Transform transform { get; internal set; }
-        public GameObject gameObject { get { return transform.gameObject; } }
     }
 
     public static class Physics
@@ -77,7 +74,7 @@ namespace UnityEngine
                 if (t < 0f || t > best) continue;
                 best = t;
                 found = true;
-                hitInfo = new RaycastHit { transform = c.transform, point = origin + d * t, distance = t, collider = c };
+                hitInfo = new RaycastHit { transform = c.transform, point = origin + d * t };
             }
             return found;
         }

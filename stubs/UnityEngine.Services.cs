@@ -32,8 +32,8 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static string dataPath = Path.Combine(AppContext.BaseDirectory, "Game_Data");
         public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
-        public static string bundleIdentifier = "com.example.covershooter";
-        public static string companyName = "Example Studio";
+        public static string bundleIdentifier = "";
+        public static string companyName = "";
 
         public static void Quit()
         {
@@ -127,8 +127,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public bool isPlaying;
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
         public void PlayOneShot(AudioClip oneShot) { }
     }
 

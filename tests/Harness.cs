@@ -34,11 +34,14 @@ public abstract class Harness : IDisposable
         ScreenManager.SplashShown = false;
         Enemy.canAim = true;
         Game.Menu();
-        foreach (FieldInfo f in typeof(GoogleIAB).Assembly.GetTypes().Where(t => t.Namespace == "Prime31" && plugins)
-                     .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+        if (plugins)
         {
-            if (f.GetValue(null) is IList list) list.Clear();
-            else if (!f.IsInitOnly) f.SetValue(null, null);
+            foreach (FieldInfo f in typeof(GoogleIAB).Assembly.GetTypes().Where(t => t.Namespace == "Prime31")
+                         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+            {
+                if (f.GetValue(null) is IList list) list.Clear();
+                else if (!f.IsInitOnly) f.SetValue(null, null);
+            }
         }
         Program.Start();
     }
