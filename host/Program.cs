@@ -44,7 +44,7 @@ public static class Program
             case "drag": Drag(words); break;
             case "key":
                 KeyCode key;
-                if (Enum.TryParse(rest, true, out key)) Engine.PressKey(key);
+                if (Enum.TryParse(rest, true, out key) && Enum.IsDefined(typeof(KeyCode), key)) Engine.PressKey(key);
                 else Console.WriteLine("No key " + rest);
                 Engine.Frame();
                 break;

@@ -328,6 +328,9 @@ public class MenuTests : Harness
         Assert.Contains("HandleFailedToReceiveAd event received with message: No ad unit id", log.ToString());
         Assert.Contains("HandleInterstitialFailedToLoad event received with message: No ad unit id", log.ToString());
         Assert.Contains("Interstitial is not ready yet.", log.ToString());
+        Mission(1, 2);
+        Assert.Contains("Banner hidden: banner-unit", log.ToString());
+        Assert.True(AdsIntegration.Instance.IsInterstitialLoaded());
     }
 
     [Fact]
