@@ -84,8 +84,8 @@ public static class Scenes
     {
         GameObject go = Button(hud, name, id, false);
         Label(go, "Text");
-        Picture("Hint", go, false);
-        Picture("Arrow", go, false);
+        Picture("Hint", go);
+        Picture("Arrow", go);
         Add<FirstPress>(go);
         return go;
     }
@@ -163,7 +163,8 @@ public static class Scenes
 
         GameObject setting = panel("SettingPanel");
         Add<Escape>(setting, e => e.panel = "MainMenuPanel");
-        Slider volume = Add<Slider>(Node("VolumeSlider", setting)), sensitivity = Add<Slider>(Node("SensitivitySlider", setting));
+        Slider volume = Add<Slider>(Node("VolumeSlider", setting), v => { v.minValue = 0f; v.maxValue = 1f; });
+        Slider sensitivity = Add<Slider>(Node("SensitivitySlider", setting), v => { v.minValue = 1f; v.maxValue = 10f; });
         Text volumeText = Label(setting, "VolumeText"), sensitivityText = Label(setting, "SensitivityText");
         Toggle ads = Add<Toggle>(Node("AdsToggle", setting)), bloodToggle = Add<Toggle>(Node("BloodToggle", setting));
         GameObject adsBuy = Button(setting, "AdsBuyButton");
@@ -214,6 +215,7 @@ public static class Scenes
             Add<Initialization>(game, i => { i.soundButton = sound; i.volumeSlider = volume; i.volumeText = volumeText; i.musics = new[] { Clip("music") }; });
             Add<Developer>(game);
             Add<Screenshot>(game, s => s.path = Path.Combine(AppContext.BaseDirectory, "Screenshots") + Path.DirectorySeparatorChar);
+            Add<MoodyGoogleAdmobScript>(Node("GoogleAdmob", null), m => { m.Banner_Id = "menu-banner-unit"; m.Interstitial_Id = "menu-interstitial-unit"; });
         }
 
         GameObject eventSystem = Node("EventSystem", null);
@@ -257,9 +259,10 @@ public static class Scenes
         Add<ClickHold>(fire, c => { c.fireButton = fire.GetComponent<Button>(); c.crouchButton = crouch.GetComponent<Button>(); });
         stand.GetComponent<ButtonTransition>().dependencies = new[] { crouch, fire };
         crouch.GetComponent<ButtonTransition>().dependencies = new[] { stand, fire };
-        foreach (string name in new[] { "ReloadButton", "GrenadeButton", "SwitchButton", "ZoomButton" }) GameButton(hud, name, name);
+        foreach (string name in new[] { "ReloadButton", "GrenadeButton", "SwitchButton" }) GameButton(hud, name, name);
+        GameButton(hud, "ZoomButton", "ZoomButton").SetActive(false);
         GameObject scope = Picture("Scope", hud, false);
-        Slider zoom = Add<Slider>(Node("ZoomSlider", scope));
+        Slider zoom = Add<Slider>(Node("ZoomSlider", scope), z => { z.minValue = 0f; z.maxValue = 2f; });
         Button(scope, "ZoomInButton", null, false);
         Button(scope, "ZoomOutButton", null, false);
         sliders.zoomSlider = zoom;
@@ -361,7 +364,7 @@ public static class Scenes
         Soldier(waves[0], 0f, 0.5f, 20f, 1, null);
         Soldier(waves[0], 0f, 0f, 30f, 1, null);
         Soldier(waves[1], 0f, 0f, 20f, 2, null);
-        Soldier(waves[1], -4f, 0f, 26f, 2, e => Patrol(e, true, point(-4f, 0f, 26f), point(4f, 0f, 26f)));
+        Soldier(waves[1], -4f, 0f, 26f, 2, e => Patrol(e, true, point(-4f, 0f, 26f), point(14f, 0f, 4f)));
         Soldier(waves[1], -8f, 4f, 30f, 3, e => { e.isSniper = true; e.health = 60; });
         Soldier(waves[2], 0f, 0f, 20f, 3, null);
         Soldier(waves[2], 6f, 0f, 20f, 3, e => e.laser = true);
@@ -373,7 +376,7 @@ public static class Scenes
         if (level == 1 || level == 3) Drone(waves[4], point(-3f, 2f, 25f), point(3f, 2f, 25f));
         if (level == 2 || level == 5) Soldier(waves[4], -3f, 0f, 22f, 5, e =>
         {
-            Patrol(e, true, point(-3f, 0f, 22f), point(3f, 0f, 22f));
+            Patrol(e, true, point(-3f, 0f, 22f), point(3f, 0f, 3f));
             e.isBoss = true;
             e.health = 400;
             e.GetComponent<NavMeshAgent>().speed = 2f;
@@ -387,7 +390,7 @@ public static class Scenes
         Add<GamePlay>(Node("GamePlay", null), g => { g.waves = waves; g.radar = radar; });
         Player(waves, cam.GetComponent<Camera>());
 
-        GameObject fan = Node("Fan", null, 20f, 0f, 24f);
+        GameObject fan = Node("Fan", null, 4f, 0f, 28f);
         fan.tag = "Fan";
         Add<Fan>(fan);
         Add<Rotation>(fan, r => r.speedY = 360f);
@@ -501,11 +504,11 @@ public static class Scenes
             g.crosshair = Art(name + " crosshair");
             g.fireRate = fireRate;
             g.hasScope = scope;
-            g.range = 60f;
-            g.caliber = 20;
-            g.stability = 1.5f;
-            g.clip = number == 1 ? 90 : 200;
-            g.maxAmmo = g.ammo = number == 1 ? 30 : 100;
+            g.range = 50f;
+            g.caliber = 30;
+            g.stability = 3f;
+            g.clip = 200;
+            g.maxAmmo = g.ammo = 100;
             g.rangeData = "Gun" + number + "Range";
             g.damageData = "Gun" + number + "Damage";
             g.stabilityData = "Gun" + number + "Stability";
@@ -531,9 +534,10 @@ public static class Scenes
         Node("QuickCamTarget", go, 0f, 2.2f, 1.5f);
         GameObject thrower = Node("Thrower", go, 0.3f, 1.5f, 0.5f);
         Add<HandScript>(Node("Hands", close, 0f, -0.3f, 0.3f), h => h.closeCam = close);
-        // The default gun is the free first gun: hiding all the guns hides it too when the player switches.
+        // The default gun is the free first gun, with a scope: hiding all the guns hides it too when the player switches.
+        // Every gun starts at level 0 of Gun.Upgrade's tables.
         float[] rates = { 0.2f, 0.15f, 0.6f, 0.1f, 0.1f, 0.8f };
-        Gun[] guns = Enumerable.Range(0, 6).Select(i => Gun(close, "Gun" + (i + 1), rates[i], i == 2 || i == 5, i + 1)).ToArray();
+        Gun[] guns = Enumerable.Range(0, 6).Select(i => Gun(close, "Gun" + (i + 1), rates[i], i == 0 || i == 2 || i == 5, i + 1)).ToArray();
         Add<Player>(go, p =>
         {
             p.health = 100;

@@ -33,7 +33,7 @@ public class Drone : MonoBehaviour {
 
     void Update()
     {
-        if (isAlive)
+        if (Game.Started && isAlive)
         {
             // paths needs at least two entries, because index stays 0 and paths[1] is always the
             // target.

@@ -99,7 +99,8 @@ public class GamePlay : MonoBehaviour
                 int unco = PlayerPrefs.GetInt(data);
                 int current = PlayerPrefs.GetInt("WaveIndex");
                 // Unlocks only when the wave just cleared is the newest unlocked one. Waves are
-                // capped at index 4, and past that the next of up to 5 levels opens at wave 0.
+                // capped at index 4, and past that the next of up to 5 levels opens at wave 0
+                // unless it is open already.
                 if (current == unco)
                 {
                     unco ++;
@@ -110,7 +111,7 @@ public class GamePlay : MonoBehaviour
                         if (glevel < 4)
                         {
                             string nData = levels[glevel + 1].GetComponent<WaveUnlocking>().data;
-                            PlayerPrefs.SetInt(nData, 0);
+                            PlayerPrefs.SetInt(nData, Mathf.Max(PlayerPrefs.GetInt(nData), 0));
                             PlayerPrefs.SetInt("Level", glevel + 1);
                         }
                     }

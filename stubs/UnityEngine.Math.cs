@@ -167,6 +167,7 @@ namespace UnityEngine
     {
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static int Max(int a, int b) { return a > b ? a : b; }
     }
 
     // Seeded, so that a run is repeatable; Engine.Reset seeds it again.

@@ -15,9 +15,17 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
+    // Keeps its value between minValue and maxValue, as Unity's slider does.
     public class Slider : Behaviour
     {
-        public float value;
+        public float minValue, maxValue = 1f;
+        float current;
+
+        public float value
+        {
+            get { return current; }
+            set { current = System.Math.Min(maxValue, System.Math.Max(minValue, value)); }
+        }
     }
 
     public class Toggle : Behaviour

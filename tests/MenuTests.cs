@@ -96,6 +96,8 @@ public class MenuTests : Harness
         Assert.Equal("80 %", Get<Text>("VolumeText").text);
         Assert.Equal(0.8f, PlayerPrefs.GetFloat("VolumeSlider"));
         Assert.Equal(0.8f, AudioListener.volume);
+        Do("slide VolumeSlider 1.5");
+        Assert.Equal("100 %", Get<Text>("VolumeText").text);
         Assert.Equal("7.5", Get<Text>("SensitivityText").text);
         Assert.Equal(7.5f, PlayerPrefs.GetFloat("Sensitivity"));
         Do("tap SoundButton", "wait 0.4", "slide VolumeSlider 0.3");
@@ -225,7 +227,7 @@ public class MenuTests : Harness
         Assert.Equal(0f, bar.fillAmount);
         Assert.True(AdsIntegration.Instance.IsInterstitialLoaded());
         Do("wait 1.5");
-        Assert.Contains("Interstitial shown", log.ToString());
+        Assert.Contains("Interstitial shown: interstitial-unit", log.ToString());
         Assert.Equal(0, Pref("ReturnCode"));
         Do("wait 1.1");
         Assert.Equal("90 %", Get<Text>("LoadingText").text);
@@ -242,14 +244,14 @@ public class MenuTests : Harness
         PlayerPrefs.SetInt("no_ads", 1);
         log.GetStringBuilder().Clear();
         Restart(true);
-        Assert.DoesNotContain("Banner shown", log.ToString());
+        Assert.DoesNotContain("Banner shown: banner-unit", log.ToString());
         Select(1, 1);
         Do("tap StartGame", "wait 6");
-        Assert.DoesNotContain("Interstitial shown", log.ToString());
+        Assert.DoesNotContain("Interstitial shown: interstitial-unit", log.ToString());
         Assert.Equal("Scene 1", SceneManager.GetActiveScene().name);
         PlayerPrefs.SetInt("Ads", 1);
         Restart(true);
-        Assert.Contains("Banner shown", log.ToString());
+        Assert.Contains("Banner shown: banner-unit", log.ToString());
         Assert.True(AdsIntegration.Instance.IsInterstitialLoaded());
     }
 
@@ -313,15 +315,10 @@ public class MenuTests : Harness
     public void J13_the_ad_script_requests_and_shows_a_banner_and_an_interstitial_and_reports_failures()
     {
         Assert.Contains("Banner shown: banner-unit", log.ToString());
-        GameObject go = new GameObject("Ads");
-        go.SetActive(false);
-        MoodyGoogleAdmobScript ads = go.AddComponent<MoodyGoogleAdmobScript>();
-        ads.Banner_Id = "banner";
-        ads.Interstitial_Id = "interstitial";
-        go.SetActive(true);
-        Do("wait 0.1");
         Assert.Contains("HandleAdLoaded event received.", log.ToString());
-        Assert.Contains("Banner shown: banner", log.ToString());
+        Assert.Contains("Banner shown: menu-banner-unit", log.ToString());
+        Assert.Contains("HandleInterstitialLoaded event received.", log.ToString());
+        Assert.Contains("Interstitial shown: menu-interstitial-unit", log.ToString());
         Assert.Contains("HandleInterstitialClosed event received", log.ToString());
         new GameObject("Failing").AddComponent<MoodyGoogleAdmobScript>();
         Do("wait 0.1");

@@ -20,7 +20,7 @@ public class PlayTests : Harness
         Assert.True(Find("Wave1"));
         Assert.False(Find("Wave2"));
         Assert.Equal(0, Pref("CurrentScore"));
-        Assert.Equal("30 / 90", Hud("BulletHolder").text);
+        Assert.Equal("100 / 200", Hud("BulletHolder").text);
         Assert.StartsWith("02:5", Hud("TimeHolder").text);
         Assert.Equal(5.5f, Player.sensitivity);
         Assert.Equal(0f, Vector3.Distance(Player.transform.position, Vector3.zero), 2);
@@ -72,12 +72,12 @@ public class PlayTests : Harness
         Assert.True(Player.closeCam.enabled);
         Assert.False(Player.cam.enabled);
         Assert.False(Player.IsCrouched);
-        Assert.True(Find("FireButton") && Find("CrouchButton") && Find("GrenadeButton"));
-        Assert.False(Find("StandButton") || Find("ZoomButton") || Find("ReloadButton") || Find("NextButton"));
+        Assert.True(Find("FireButton") && Find("CrouchButton") && Find("GrenadeButton") && Find("ZoomButton"));
+        Assert.False(Find("StandButton") || Find("ReloadButton") || Find("NextButton"));
         Do("tap CrouchButton");
         Assert.True(Player.cam.enabled && Player.IsCrouched);
         Assert.True(Find("StandButton") && Find("NextButton"));
-        Assert.False(Find("FireButton") || Find("CrouchButton") || Find("GrenadeButton") || Find("ReloadButton"));
+        Assert.False(Find("FireButton") || Find("CrouchButton") || Find("GrenadeButton") || Find("ZoomButton") || Find("ReloadButton"));
     }
 
     [Fact]
@@ -86,11 +86,11 @@ public class PlayTests : Harness
         Mission(1, 1);
         Enemy ledge = At(0f, 20f), behind = At(0f, 30f);
         Do("tap StandButton", "down FireButton", "wait 0.5", "up FireButton");
-        int shots = 30 - Player.CurrentGun.ammo;
+        int shots = 100 - Player.CurrentGun.ammo;
         Assert.Equal(3, shots);
         Assert.Equal(100 - 30 * shots, ledge.health);
         Assert.True(behind.GetComponent<Animator>().GetBool("Run"));
-        Assert.Equal("27 / 90", Hud("BulletHolder").text);
+        Assert.Equal("97 / 200", Hud("BulletHolder").text);
     }
 
     [Fact]
@@ -98,7 +98,7 @@ public class PlayTests : Harness
     {
         Mission(1, 1);
         Enemy ledge = At(0f, 20f);
-        int[] damage = { 20, 30, 25, 20, 15, 10 };
+        int[] damage = { 30, 30, 25, 20, 15, 10 };
         for (int level = 0; level <= 5; level++)
         {
             ledge.level = level;
@@ -113,6 +113,8 @@ public class PlayTests : Harness
     {
         Mission(1, 2);
         Enemy soldier = At(0f, 20f);
+        Assert.Equal(Color.red, Get<Image>("Crosshair").color);
+        Do("wait 0.5");
         Assert.Equal(Color.green, Get<Image>("Crosshair").color);
         Do("tap StandButton", "down FireButton", "up FireButton");
         Assert.False(soldier.isAlive);
@@ -121,12 +123,12 @@ public class PlayTests : Harness
         Assert.Equal(1f, Time.timeScale);
 
         Restart(true);
-        PlayerPrefs.SetInt("GunIndex", 2);
-        PlayerPrefs.SetInt("Gun3Purchased", 1);
+        PlayerPrefs.SetInt("GunIndex", 1);
+        PlayerPrefs.SetInt("Gun2Purchased", 1);
         Mission(1, 2);
         soldier = At(0f, 20f);
         soldier.isSniper = true;
-        Do("tap StandButton", "down FireButton", "up FireButton", "wait 0.7");
+        Do("tap SwitchButton", "tap StandButton", "down FireButton", "up FireButton", "wait 0.7");
         Assert.Equal(100, soldier.health);
         Do("tap SwitchButton", "down FireButton", "up FireButton");
         Assert.True(soldier.health < 100);
@@ -141,10 +143,10 @@ public class PlayTests : Harness
         Assert.False(Get<EventSystem>("EventSystem").enabled);
         Do("tap StandButton", "wait 2");
         Assert.Contains("Input is blocked", log.ToString());
-        Assert.Equal(27, Player.CurrentGun.ammo);
+        Assert.Equal(97, Player.CurrentGun.ammo);
         Do("wait 0.2");
-        Assert.Equal(30, Player.CurrentGun.ammo);
-        Assert.Equal(87, Player.CurrentGun.clip);
+        Assert.Equal(100, Player.CurrentGun.ammo);
+        Assert.Equal(197, Player.CurrentGun.clip);
         Assert.True(Get<EventSystem>("EventSystem").enabled);
     }
 
@@ -159,7 +161,7 @@ public class PlayTests : Harness
         Assert.Equal(13, gun.ammo);
         Assert.Equal(0, gun.clip);
         gun.ammo = 1;
-        gun.clip = 40;
+        gun.clip = 140;
         Do("tap StandButton", "down FireButton", "wait 0.3");
         Assert.Equal(0, gun.ammo);
         Assert.True(Find("ReloadMessage"));
@@ -167,8 +169,8 @@ public class PlayTests : Harness
         Do("wait 2");
         Assert.True(Player.IsCrouched);
         Do("wait 2.7");
-        Assert.Equal(30, gun.ammo);
-        Assert.Equal(10, gun.clip);
+        Assert.Equal(100, gun.ammo);
+        Assert.Equal(40, gun.clip);
         Assert.False(Find("ReloadMessage"));
     }
 
@@ -185,7 +187,8 @@ public class PlayTests : Harness
         Assert.Equal(2, Player.ZoomIndex);
         Do("tap ZoomOutButton");
         Assert.Equal(1, Player.ZoomIndex);
-        Do("slide ZoomSlider 2", "wait 1.5");
+        Do("slide ZoomSlider 5", "wait 1.5");
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(2, Player.ZoomIndex);
         Assert.Equal(15f, Player.closeCam.fieldOfView, 0);
         Do("tap ZoomButton");
@@ -202,13 +205,14 @@ public class PlayTests : Harness
         PlayerPrefs.SetInt("Gun1Purchased", 1);
         Mission(1, 2);
         Assert.Equal("Gun1", Player.CurrentGun.name);
-        Do("tap SwitchButton");
+        Do("tap StandButton", "tap SwitchButton");
         Assert.Equal("Gun3", Player.CurrentGun.name);
-        Assert.False(Find("Gun1"));
+        Assert.False(Find("Gun1") || Find("ZoomButton"));
         Assert.Equal(Gun.GetDamage(0), Player.CurrentGun.caliber);
         Assert.Same(Player.CurrentGun.crosshair, Get<Image>("Crosshair").sprite);
         Do("tap SwitchButton");
         Assert.Equal("Gun1", Player.CurrentGun.name);
+        Assert.True(Player.CurrentGun.hasScope && Find("ZoomButton"));
         Do("key C");
         Assert.Equal("Gun5", Player.CurrentGun.name);
         Do("key C");
@@ -271,17 +275,28 @@ public class PlayTests : Harness
         Assert.Equal(0, (health - Player.health) % 2);
 
         Restart(true);
-        Mission(1, 3);
-        Enemy laser = Enemies.First(e => e.laser), soldier = At(0f, 20f), walker = Enemies.First(e => e.patrol);
+        Mission(1, 2);
+        Enemy patrol = Enemies.First(e => e.patrol);
+        Do("tap NextButton", "wait 1.5", "tap NextButton", "wait 1.5");
+        Assert.False(patrol.GetComponent<Animator>().GetBool("Run"));
+        for (int i = 0; i < 40 && !patrol.GetComponent<Animator>().GetBool("Run"); i++) Do("wait 0.1");
+        Assert.True(patrol.GetComponent<Animator>().GetBool("Run"));
+        Assert.True(Vector3.Distance(patrol.transform.position, Player.transform.position) < 5f);
+
+        Restart(true);
+        PlayerPrefs.SetInt("Tutorial", 1);
+        Select(1, 3);
+        Do("tap StartGame");
+        for (int i = 0; i < 100 && SceneManager.GetActiveScene().name != "Scene 1"; i++) Do("wait 0.1");
+        Do("wait 0.1");
+        Enemy laser = Enemies.First(e => e.laser), walker = Enemies.First(e => e.patrol);
         LineRenderer line = laser.GetComponent<LineRenderer>();
         Assert.Equal(laser.barrel.position + laser.barrel.forward * laser.range, line.positions[1]);
-        soldier.transform.position = Find("Fan").transform.position;
-        Do("wait 0.1");
-        Assert.False(soldier.isAlive);
-        Assert.False(walker.GetComponent<Animator>().GetBool("Run"));
-        walker.transform.position = Player.transform.position + new Vector3(0f, 0f, 4f);
-        Do("wait 0.1");
-        Assert.True(walker.GetComponent<Animator>().GetBool("Run"));
+        Assert.True(walker.isAlive);
+        Do("wait 2");
+        Assert.False(walker.isAlive);
+        Assert.True(Vector3.Distance(walker.transform.position, Find("Fan").transform.position) < 1.5f);
+        Assert.Equal(1, GamePlay.Killed);
     }
 
     [Fact]
@@ -290,21 +305,28 @@ public class PlayTests : Harness
         Mission(2, 5);
         Enemy boss = Enemies.First(e => e.isBoss);
         Vector3 start = boss.transform.position;
-        Do("wait 1");
+        Do("wait 0.5");
         Assert.NotEqual(start, boss.transform.position);
-        boss.transform.position = new Vector3(0f, 0f, 15f);
-        Do("tap StandButton", "down FireButton", "up FireButton");
+        Do("tap StandButton", "down FireButton");
+        for (int i = 0; i < 40 && boss.health == 400; i++) Do("wait 0.1");
+        Do("up FireButton");
         Assert.Equal(390, boss.health);
         Assert.True(boss.GetComponent<Rigidbody>().velocity.y > 0f);
-        boss.transform.position = new Vector3(0f, 0f, 4.8f);
-        Do("wait 1");
-        Assert.True(boss.Aiming);
-        Assert.True(boss.transform.position.z < 4.8f);
-        Assert.Equal(90, Player.health);
-        Do("wait 1.2");
-        Assert.False(boss.Aiming);
-        Assert.True(Player.health < 90);
+        Assert.True(Player.health < 100);
         Assert.Equal(0, Player.health % 10);
+
+        Do("tap CrouchButton");
+        System.Func<float> distance = () => Vector3.Distance(boss.transform.position, Player.transform.position);
+        for (int i = 0; i < 100 && distance() >= 5f; i++) Do("wait 0.1");
+        float near = distance();
+        Do("wait 0.5");
+        Assert.True(boss.Aiming);
+        Assert.True(distance() < near);
+        for (int i = 0; i < 50 && boss.Aiming; i++) Do("wait 0.1");
+        Assert.False(boss.Aiming);
+        Assert.True(distance() < 3f);
+        Do("wait 1");
+        Assert.True(distance() > 3.5f);
     }
 
     [Fact]
@@ -317,7 +339,7 @@ public class PlayTests : Harness
         Assert.True(Find("EnemyHealth"));
         Assert.Equal("LEVEL 2", Get<Text>("Level").text);
         Assert.Equal(1f, Get<Image>("HealthBar").fillAmount);
-        Do("tap StandButton", "down FireButton", "up FireButton");
+        Do("wait 0.5", "tap StandButton", "down FireButton", "up FireButton");
         Assert.False(soldier.isAlive);
         Assert.True(Find("Blood(Clone)"));
         Assert.Equal(0f, Get<Image>("HealthBar").fillAmount);
@@ -353,6 +375,19 @@ public class PlayTests : Harness
         Assert.Equal(1, GamePlay.Killed);
         Do("wait 0.1");
         Assert.False(drone);
+    }
+
+    [Fact]
+    public void J26_the_drone_neither_flies_nor_fires_while_the_game_is_paused()
+    {
+        Mission(1, 5);
+        Transform drone = Find("Drone").transform;
+        Vector3 start = drone.position;
+        Do("tap PauseButton", "wait 6");
+        Assert.Equal(start, drone.position);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Rigidbody>(), r => r.name == "Rocket(Clone)");
+        Do("tap ResumeButton", "wait 0.5");
+        Assert.NotEqual(start, drone.position);
     }
 
     [Fact]
@@ -411,15 +446,23 @@ public class PlayTests : Harness
     }
 
     [Fact]
-    public void J29_clearing_the_fifth_wave_opens_the_next_level_and_an_older_wave_unlocks_nothing()
+    public void J29_clearing_the_fifth_wave_opens_the_next_level_a_replay_keeps_its_progress_and_an_older_wave_unlocks_nothing()
     {
-        Mission(1, 5);
-        foreach (Enemy e in Enemies) e.Die(e.transform, 1000);
-        Find("Drone").GetComponent<Drone>().Die(Player.transform, 1000);
-        Do("wait 0.1");
-        Assert.Equal(4, Pref("Level1"));
-        Assert.Equal(0, Pref("Level2"));
-        Assert.Equal(1, Pref("Level"));
+        for (int run = 0; run < 2; run++)
+        {
+            if (run == 1)
+            {
+                PlayerPrefs.SetInt("Level2", 2);
+                Restart(true);
+            }
+            Mission(1, 5);
+            foreach (Enemy e in Enemies) e.Die(e.transform, 1000);
+            Find("Drone").GetComponent<Drone>().Die(Player.transform, 1000);
+            Do("wait 0.1");
+            Assert.Equal(4, Pref("Level1"));
+            Assert.Equal(run * 2, Pref("Level2"));
+            Assert.Equal(1, Pref("Level"));
+        }
 
         Restart(true);
         Mission(1, 2);
@@ -469,7 +512,7 @@ public class PlayTests : Harness
     {
         Mission(1, 1, false);
         Do("drag 2 0");
-        Assert.False(Find("StandButton") || Find("HandBG"));
+        Assert.False(Find("StandButton") || Find("HandBG") || Find("ZoomButton"));
         Do("wait 2.5");
         Assert.True(Find("HandBG"));
         Do("drag 2 0");
@@ -504,7 +547,15 @@ public class PlayTests : Harness
         Do("down FireButton");
         Assert.Equal(1, Pref("Tutorial"));
         Assert.False(Find("PrecisionHint"));
-        Assert.Equal(30, Player.CurrentGun.ammo);
+        Assert.Equal(100, Player.CurrentGun.ammo);
+        Do("wait 0.5");
+        Assert.False(Find("Hint") || Find("Arrow"));
+
+        Restart(true);
+        Mission(1, 2);
+        Do("tap StandButton");
+        Assert.True(Find("FireButton") && Find("ZoomButton"));
+        Assert.False(Find("Hint") || Find("Arrow"));
     }
 
     [Fact]
