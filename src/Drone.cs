@@ -61,9 +61,9 @@ public class Drone : MonoBehaviour {
                     return;
                 }
 
-                // The position and rotation use two separate random barrels, so a rocket can start
-                // at one barrel while facing along another.
-                GameObject bullet = Instantiate(rocket, barrels[Random.Range(0, barrels.Length)].transform.position, barrels[Random.Range(0, barrels.Length)].transform.rotation) as GameObject;
+                // The rocket starts at a random barrel and faces along that same barrel.
+                Transform barrel = barrels[Random.Range(0, barrels.Length)].transform;
+                GameObject bullet = Instantiate(rocket, barrel.position, barrel.rotation) as GameObject;
 
                 if (GameObject.FindWithTag("Player"))
                 {
@@ -116,13 +116,22 @@ public class Drone : MonoBehaviour {
                 {
                     GameObject.FindWithTag("Player").GetComponent<Player>().DeactivateFire();
                     GameObject.FindWithTag("Player").GetComponent<Player>().HideFireButton();
-                    // The Invoke is queued, but the following Destroy removes this object, so the
-                    // call may never run.
                     Invoke("NextTutorial", 1.0f);
                 }
 
-                Destroy(gameObject);
+                // During the tutorial the wreck stays until NextTutorial has run.
+                Destroy(gameObject, PlayerPrefs.HasKey("Tutorial") ? 0f : 1.5f);
             }
         }
+    }
+
+    void NextTutorial()
+    {
+        ScreenManager.GetChild("HudPanel", "FireButton").transform.GetChild(1).gameObject.SetActive(false);
+        ScreenManager.GetChild("HudPanel", "FireButton").transform.GetChild(2).gameObject.SetActive(false);
+        ScreenManager.GetChild("HudPanel", "FireButton").gameObject.SetActive(false);
+        GameObject.FindWithTag("Player").GetComponent<Player>().ShowCrouchButton().transform.GetChild(1).gameObject.SetActive(true);
+        GameObject.FindWithTag("Player").GetComponent<Player>().ShowCrouchButton().transform.GetChild(2).gameObject.SetActive(true);
+        GameObject.FindWithTag("Player").GetComponent<Player>().SetTutorial(Tutorial.Crouch);
     }
 }

@@ -198,9 +198,10 @@ public class Enemy : MonoBehaviour
                             Invoke("UnAlertBoss", 10f);
                         }
                         float d22 = Vector3.Distance(transform.position, GameObject.FindWithTag("Player").transform.position);
-                        // Inside 3 units the boss breaks off and moves on to its next path point
-                        // instead of closing in further.
-                        if (d22 < 3f)
+                        // Inside 3 units an alerted boss breaks off and moves on to its next path
+                        // point instead of closing in further; once it has, alert is off, so it
+                        // moves on only one point.
+                        if (d22 < 3f && alert)
                         {
                             Next();
                             agent.Resume();
@@ -373,7 +374,7 @@ public class Enemy : MonoBehaviour
         {
             aiming = true;
         }
-        // Aim and UnAim reschedule each other forever; only UnAlert cancels the loop.
+        // Aim and UnAim reschedule each other until UnAlert or death cancels the loop.
         Invoke("UnAim", Random.Range(0.7f, 2f));
     }
 
@@ -467,6 +468,8 @@ public class Enemy : MonoBehaviour
                     Instantiate(damageEffect, GetComponentInChildren<Head>().transform.position, Quaternion.identity);
                 }
                 health = 0;
+                // A shot, aim cycle or alert queued while alive no longer runs on the body.
+                CancelInvoke();
 
                 DontDestroyCanvas.Instance.Hide();
 

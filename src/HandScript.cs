@@ -7,6 +7,6 @@ public class HandScript : MonoBehaviour
 
     private void Update()
     {
-        transform.LookAt(closeCam.transform.forward * GameObject.FindWithTag("Player").GetComponent<Player>().CurrentGun.range);
+        transform.LookAt(closeCam.transform.position + closeCam.transform.forward * GameObject.FindWithTag("Player").GetComponent<Player>().CurrentGun.range);
     }
 }

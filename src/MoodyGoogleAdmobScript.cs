@@ -20,6 +20,11 @@ public class MoodyGoogleAdmobScript : MonoBehaviour
         this.bannerView.Show();
 
     }
+    private void OnDestroy()
+    {
+        this.bannerView.Destroy();
+        this.interstitial.Destroy();
+    }
     private void Update()
     {
         if (checkIntLoaded)
@@ -132,6 +137,8 @@ public class MoodyGoogleAdmobScript : MonoBehaviour
     public void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         print("HandleInterstitialFailedToLoad event received with message: " + args.Message);
+        // Nothing will load now, so Update stops polling for it.
+        checkIntLoaded = false;
     }
 
     public void HandleInterstitialOpened(object sender, EventArgs args)

@@ -360,6 +360,8 @@ public class Player : MonoBehaviour {
             else {
                 DontDestroyCanvas.Instance.Hide();
                 ScreenManager.GetChild("HudPanel", "Crosshair").GetComponent<Image>().color = Color.white;
+                lockTime = 0;
+                locked = false;
             }
             Debug.DrawRay(transform.position, transform.forward * CurrentGun.range, Color.yellow);
             Debug.DrawRay(CurrentGun.raySource.transform.position, CurrentGun.raySource.transform.forward * CurrentGun.range, Color.red);
@@ -478,10 +480,10 @@ public class Player : MonoBehaviour {
 
     public void Next() {
         index++;
-        // Reaching the last path point clamps the index there, or wraps it to 0 when loopPath is
-        // set. It is clamped one step early, at Length - 1.
+        // At the last path point the index is clamped there, or, when loopPath is set, wraps to
+        // 0 only once it passes the last point.
         if (index >= paths.Length - 1) {
-            index = loopPath ? 0 : paths.Length - 1;
+            index = loopPath ? index % paths.Length : paths.Length - 1;
             if (!loopPath)
             {
                 ScreenManager.GetChild("HudPanel", "NextButton").SetActive(false);
@@ -510,10 +512,10 @@ public class Player : MonoBehaviour {
 
     public void Previous() {
         index--;
-        // Mirrors Next: at or below 0 the index clamps to 0, or wraps to the last point when
-        // loopPath is set.
+        // Mirrors Next: at or below 0 the index clamps to 0, or, when loopPath is set, wraps to
+        // the last point only once it passes 0.
         if (index <= 0) {
-            index = loopPath ? paths.Length - 1 : 0;
+            index = loopPath ? (index + paths.Length) % paths.Length : 0;
             if (!loopPath)
             {
                 ScreenManager.GetChild("HudPanel", "NextButton").SetActive(true);
@@ -775,6 +777,7 @@ public class Player : MonoBehaviour {
                     // A sniper enemy can only be hit with a scoped gun.
                     if (!CurrentGun.hasScope && e.GetComponent<Enemy>().isSniper)
                     {
+                        Invoke ("UnFire", 0.23f);
                         return;
                     }
                     // The last living non-boss enemy is never hit by the ray. A special bullet is
@@ -880,16 +883,16 @@ public class Player : MonoBehaviour {
             if (CurrentGun.ammo <= 0) {
                 ScreenManager.GetChild ("HudPanel", "ReloadMessage").GetComponent<Deactivator>().Activate();
                 canFire = false;
-                DontDestroyEventSystem.Instance.Deactivate();
                 // Once the tutorial is finished, an empty magazine queues zoom exit and crouch
-                // after 2 s, and a reload at 2.5 s if clips remain. The event system stays off
-                // until ReloadAmmo turns it back on.
+                // after 2 s, and a reload at 2.5 s if clips remain. Only then is the event system
+                // off, until ReloadAmmo turns it back on.
                 if (PlayerPrefs.HasKey("Tutorial"))
                 {
                     Invoke("ExitZoom", 2.0f);
                     Invoke("Crouch", 2.0f);
                     if (CurrentGun.clip > 0)
                     {
+                        DontDestroyEventSystem.Instance.Deactivate();
                         Invoke("Reload", 2.5f);
                     }
                 }

@@ -86,11 +86,21 @@ public class Tank : MonoBehaviour {
         {
           GameObject.FindWithTag("Player").GetComponent<Player>().DeactivateFire();
           GameObject.FindWithTag("Player").GetComponent<Player>().HideFireButton();
-          // The object is destroyed right after this, so the Invoke may never fire.
           Invoke("NextTutorial", 1f);
         }
-        Destroy(gameObject);
+        // During the tutorial the wreck stays until NextTutorial has run.
+        Destroy(gameObject, PlayerPrefs.HasKey("Tutorial") ? 0f : 1.5f);
       }
     }
+  }
+
+  void NextTutorial()
+  {
+    ScreenManager.GetChild("HudPanel", "FireButton").transform.GetChild(1).gameObject.SetActive(false);
+    ScreenManager.GetChild("HudPanel", "FireButton").transform.GetChild(2).gameObject.SetActive(false);
+    ScreenManager.GetChild("HudPanel", "FireButton").gameObject.SetActive(false);
+    GameObject.FindWithTag("Player").GetComponent<Player>().ShowCrouchButton().transform.GetChild(1).gameObject.SetActive(true);
+    GameObject.FindWithTag("Player").GetComponent<Player>().ShowCrouchButton().transform.GetChild(2).gameObject.SetActive(true);
+    GameObject.FindWithTag("Player").GetComponent<Player>().SetTutorial(Tutorial.Crouch);
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api). Not Google's code; only the members the game calls.
 // No ad service: an ad loads at once (an empty ad unit id fails to load), a banner prints when shown or hidden, and an
-// interstitial that is shown opens and closes at once.
+// interstitial that is shown opens and closes at once; a destroyed ad prints so.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -48,6 +48,12 @@ namespace GoogleMobileAds.Api
             }
             loaded = true;
             if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Console.WriteLine((this is BannerView ? "Banner" : "Interstitial") + " destroyed: " + adUnitId);
         }
 
         protected void OpenAndClose()

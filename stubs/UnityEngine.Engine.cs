@@ -303,8 +303,10 @@ namespace UnityEngine
             MarkDestroyed(go);
         }
 
+        // OnDestroy runs for each behaviour that had its Awake, before the object is gone.
         static void MarkDestroyed(GameObject go)
         {
+            foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToList()) Send(b, "OnDestroy");
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);

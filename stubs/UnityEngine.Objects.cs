@@ -148,6 +148,7 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Call(this, methodName, Time.time + time)); }
+        public void CancelInvoke() { Engine.invokes.RemoveAll(c => c.target == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(c => c.target == this && c.method == methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public static void print(object message) { Debug.Log(message); }

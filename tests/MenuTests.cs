@@ -324,9 +324,11 @@ public class MenuTests : Harness
         Do("wait 0.1");
         Assert.Contains("HandleFailedToReceiveAd event received with message: No ad unit id", log.ToString());
         Assert.Contains("HandleInterstitialFailedToLoad event received with message: No ad unit id", log.ToString());
-        Assert.Contains("Interstitial is not ready yet.", log.ToString());
+        Assert.DoesNotContain("Interstitial is not ready yet.", log.ToString());
         Mission(1, 2);
         Assert.Contains("Banner hidden: banner-unit", log.ToString());
+        Assert.Contains("Banner destroyed: menu-banner-unit", log.ToString());
+        Assert.Contains("Interstitial destroyed: menu-interstitial-unit", log.ToString());
         Assert.True(AdsIntegration.Instance.IsInterstitialLoaded());
     }
 

@@ -51,6 +51,12 @@ public class PlayTests : Harness
         Assert.Equal(0f, Vector3.Distance(Player.transform.position, Vector3.zero), 2);
         Assert.False(Find("PreviousButton"));
         Assert.True(Find("NextButton"));
+
+        Player.loopPath = true;
+        Do("tap NextButton", "wait 1.5", "tap NextButton", "wait 2");
+        Assert.Equal(0f, Vector3.Distance(Player.transform.position, new Vector3(12f, 0f, 0f)), 2);
+        Do("tap PreviousButton", "wait 1.5", "tap PreviousButton", "wait 2");
+        Assert.Equal(0f, Vector3.Distance(Player.transform.position, Vector3.zero), 2);
     }
 
     [Fact]
@@ -114,7 +120,7 @@ public class PlayTests : Harness
         Mission(1, 2);
         Enemy soldier = At(0f, 20f);
         Assert.Equal(Color.red, Get<Image>("Crosshair").color);
-        Do("wait 0.5");
+        Do("wait 2.5");
         Assert.Equal(Color.green, Get<Image>("Crosshair").color);
         Do("tap StandButton", "down FireButton", "up FireButton");
         Assert.False(soldier.isAlive);
@@ -172,6 +178,14 @@ public class PlayTests : Harness
         Assert.Equal(100, gun.ammo);
         Assert.Equal(40, gun.clip);
         Assert.False(Find("ReloadMessage"));
+
+        gun.ammo = 1;
+        gun.clip = 0;
+        Do("tap StandButton", "down FireButton", "wait 0.3", "up FireButton");
+        Assert.Equal(0, gun.ammo);
+        Assert.True(Get<EventSystem>("EventSystem").enabled);
+        Do("tap PauseButton");
+        Assert.True(Find("PausedPanel"));
     }
 
     [Fact]
@@ -270,7 +284,7 @@ public class PlayTests : Harness
         Assert.True(Vector3.Distance(weapon.position + weapon.forward * Vector3.Distance(weapon.position, head.position), head.position) < 0.01f);
         sniper.Die(sniper.transform, 1000);
         int health = Player.health;
-        Do("wait 16");
+        for (int i = 0; i < 50 && Player.health == health; i++) Do("wait 0.5");
         Assert.True(Player.health < health);
         Assert.Equal(0, (health - Player.health) % 2);
 
@@ -327,6 +341,15 @@ public class PlayTests : Harness
         Assert.True(distance() < 3f);
         Do("wait 1");
         Assert.True(distance() > 3.5f);
+
+        Restart(true);
+        Mission(2, 5);
+        boss = Enemies.First(e => e.isBoss);
+        GameObject point = boss.TargetPath;
+        boss.transform.position = Player.transform.position + new Vector3(0f, 0f, 2f);
+        Do("wait 0.2");
+        Assert.True(distance() < 3f);
+        Assert.NotSame(point, boss.TargetPath);
     }
 
     [Fact]
@@ -339,7 +362,7 @@ public class PlayTests : Harness
         Assert.True(Find("EnemyHealth"));
         Assert.Equal("LEVEL 2", Get<Text>("Level").text);
         Assert.Equal(1f, Get<Image>("HealthBar").fillAmount);
-        Do("wait 0.5", "tap StandButton", "down FireButton", "up FireButton");
+        Do("wait 2.5", "tap StandButton", "down FireButton", "up FireButton");
         Assert.False(soldier.isAlive);
         Assert.True(Find("Blood(Clone)"));
         Assert.Equal(0f, Get<Image>("HealthBar").fillAmount);
@@ -559,6 +582,23 @@ public class PlayTests : Harness
     }
 
     [Fact]
+    public void J32_a_drone_or_a_tank_shot_before_the_tutorial_is_done_leads_on_to_the_crouch_step()
+    {
+        foreach (int level in new[] { 1, 4 })
+        {
+            Restart(true);
+            PlayerPrefs.DeleteAll();
+            Mission(level, 5, false);
+            Do("wait 2.5", "drag 2 0", "tap StandButton", "down FireButton", "wait 3");
+            Assert.Equal(1, GamePlay.Killed);
+            Assert.False(Find("Drone") || Find("Tank"));
+            Assert.True(Hinted("CrouchButton"));
+            Do("tap CrouchButton");
+            Assert.True(Hinted("ReloadButton"));
+        }
+    }
+
+    [Fact]
     public void J33_the_last_enemy_gets_the_special_bullet_in_slow_motion_which_kills_it_and_then_goes()
     {
         Mission(1, 2);
@@ -608,7 +648,8 @@ public class PlayTests : Harness
         Do("wait 0.3");
         Assert.False(effect);
         Transform hands = Find("Hands").transform;
-        Assert.True(Vector3.Distance(hands.forward, (Player.closeCam.transform.forward * Player.CurrentGun.range - hands.position).normalized) < 0.01f);
+        Transform close = Player.closeCam.transform;
+        Assert.True(Vector3.Distance(hands.forward, (close.position + close.forward * Player.CurrentGun.range - hands.position).normalized) < 0.01f);
 
         Application.platform = RuntimePlatform.Android;
         Application.persistentDataPath = "/data/game/files";
