@@ -468,7 +468,7 @@ public class Enemy : MonoBehaviour
                     Instantiate(damageEffect, GetComponentInChildren<Head>().transform.position, Quaternion.identity);
                 }
                 health = 0;
-                // A shot, aim cycle or alert queued while alive no longer runs on the body.
+                // Shots, aim cycles and alerts queued while alive do not run on the body.
                 CancelInvoke();
 
                 DontDestroyCanvas.Instance.Hide();

@@ -587,7 +587,6 @@ public class PlayTests : Harness
         foreach (int level in new[] { 1, 4 })
         {
             Restart(true);
-            PlayerPrefs.DeleteAll();
             Mission(level, 5, false);
             Do("wait 2.5", "drag 2 0", "tap StandButton", "down FireButton", "wait 3");
             Assert.Equal(1, GamePlay.Killed);
