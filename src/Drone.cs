@@ -63,7 +63,7 @@ public class Drone : MonoBehaviour {
 
                 // The rocket starts at a random barrel and faces along that same barrel.
                 Transform barrel = barrels[Random.Range(0, barrels.Length)].transform;
-                GameObject bullet = Instantiate(rocket, barrel.position, barrel.rotation) as GameObject;
+                GameObject bullet = Instantiate(rocket, barrel.position, barrel.rotation);
 
                 if (GameObject.FindWithTag("Player"))
                 {

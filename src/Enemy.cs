@@ -197,11 +197,10 @@ public class Enemy : MonoBehaviour
                             bossAlert = true;
                             Invoke("UnAlertBoss", 10f);
                         }
-                        float d22 = Vector3.Distance(transform.position, GameObject.FindWithTag("Player").transform.position);
                         // Inside 3 units an alerted boss breaks off and moves on to its next path
                         // point instead of closing in further; once it has, alert is off, so it
                         // moves on only one point.
-                        if (d22 < 3f && alert)
+                        if (playerDistance < 3f && alert)
                         {
                             Next();
                             agent.Resume();
@@ -210,7 +209,7 @@ public class Enemy : MonoBehaviour
                         }
                     }
                 }
-                if ((patrol & !isBoss))
+                if (patrol && !isBoss)
                 {
                     agent.SetDestination(paths[index].transform.position);
                     float distance = Vector3.Distance(transform.position, paths[index].transform.position);
@@ -281,8 +280,6 @@ public class Enemy : MonoBehaviour
                 {
                     if (hit.transform.GetComponentInParent<Player>())
                     {
-                        GameObject player = hit.transform.GetComponentInParent<Player>().gameObject;
-                        GameObject avater = hit.transform.gameObject;
                         GetComponent<LineRenderer>().SetPosition(1, hit.point);
                     }
                     else
@@ -409,7 +406,7 @@ public class Enemy : MonoBehaviour
         audioSrc.clip = fireAudio;
         audioSrc.Play();
         Instantiate(fireEffect, barrel.transform.position, barrel.transform.rotation);
-        GameObject bull = Instantiate(bullet, barrel.transform.position, barrel.transform.rotation) as GameObject;
+        Instantiate(bullet, barrel.transform.position, barrel.transform.rotation);
 
         if (GameObject.FindWithTag("Player"))
         {

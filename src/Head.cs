@@ -2,8 +2,4 @@ using UnityEngine;
 
 public class Head : MonoBehaviour
 {
-    public Head()
-    {
-
-    }
 }

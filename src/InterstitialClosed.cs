@@ -6,7 +6,7 @@ public class InterstitialClosed : MonoBehaviour
 
     private void Start()
     {
-        ads.AdCompleted += new AdCompletionEventHandler(Ads_AdCompleted);
+        ads.AdCompleted += Ads_AdCompleted;
     }
 
     void Ads_AdCompleted(object sender, System.EventArgs e)

@@ -374,7 +374,7 @@ public class Player : MonoBehaviour {
             }
             // fovs must have an entry for zoomIndex. The close camera eases toward it at a rate of
             // 5 per second.
-            closeCam.GetComponent<Camera>().fieldOfView = Mathf.Lerp(closeCam.GetComponent<Camera>().fieldOfView, fovs[zoomIndex], Time.deltaTime * 5.0f);
+            closeCam.fieldOfView = Mathf.Lerp(closeCam.fieldOfView, fovs[zoomIndex], Time.deltaTime * 5.0f);
             if (normalEffect)
             {
                 Time.timeScale = Mathf.Lerp(Time.timeScale, 1.0f, Time.deltaTime * 5.0f);
@@ -949,15 +949,14 @@ public class Player : MonoBehaviour {
                 audioSrc.Play();
                 GameObject.Find ("GamePlay").GetComponent<GamePlay>().WaveFailed();
             }
-            ScreenManager.GetChild ("HudPanel", "Health").GetComponent<Image>().fillAmount = (float)health / 100.0f;
+            ScreenManager.GetChild ("HudPanel", "Health").GetComponent<Image>().fillAmount = health / 100.0f;
         }
     }
 
     public GameObject GetRayCast() {
         RaycastHit hit;
         if (Physics.Raycast (Camera.main.transform.position, Camera.main.transform.forward, out hit, CurrentGun.range)) {
-            GameObject root = hit.transform.root.gameObject;
-            return root;
+            return hit.transform.root.gameObject;
         }
         return null;
     }

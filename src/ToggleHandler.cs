@@ -11,8 +11,8 @@ public class ToggleHandler : MonoBehaviour {
 
     void Awake()
     {
-        adsToggle.isOn = PlayerPrefs.GetInt("Ads") == 0 ? false : true;
-        bloodToggle.isOn = PlayerPrefs.GetInt("Blood") == 0 ? false : true;
+        adsToggle.isOn = PlayerPrefs.GetInt("Ads") != 0;
+        bloodToggle.isOn = PlayerPrefs.GetInt("Blood") != 0;
     }
 
     public void OnValueChangedAds()

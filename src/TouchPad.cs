@@ -23,13 +23,11 @@ public class TouchPad : MonoBehaviour, IDragHandler {
     }
 
     if (fpsMotor) {
-      Vector2 delta = Vector2.zero;
-      delta = dragDelta;
       // Drag pixels scale by TouchSensMult: a 20 px drag with 0.05 aims by 1.
-      fpsMotor.Aim(new Vector2(delta.x, delta.y) * TouchSensMult);
+      fpsMotor.Aim(dragDelta * TouchSensMult);
 
       // Cleared after use so one drag event moves the aim once, not every frame.
-      dragDelta = new Vector2(0f, 0f);
+      dragDelta = Vector2.zero;
     }
   }
 

@@ -67,13 +67,13 @@ public class TransitionManager : MonoBehaviour {
       float lastVolumeFloat = PlayerPrefs.GetFloat("VolumeSlider");
 
       if (soundState == 0) {
-        control.GetComponent<Image>().sprite = control.GetComponent<ButtonTransition>().pressed;
+        control.GetComponent<Image>().sprite = transit.pressed;
         AudioListener.volume = lastVolumeFloat;
         PlayerPrefs.SetInt("Volume", 1);
       }
       else if (soundState > 0)
       {
-        control.GetComponent<Image>().sprite = control.GetComponent<ButtonTransition>().unpressed;
+        control.GetComponent<Image>().sprite = transit.unpressed;
         AudioListener.volume = 0f;
         PlayerPrefs.SetInt("Volume", 0);
       }
@@ -228,7 +228,7 @@ public class TransitionManager : MonoBehaviour {
     if (id == "StartGame") {
       // The bar is reset before the panel shows so it doesn't flash the last fill.
       ScreenManager.GetChild("Canvas", "LoadingPanel").GetComponent<Loading>().loadingBar.fillAmount = 0f;
-      GameObject loadingPanel = ScreenManager.SetActive("Canvas", "LoadingPanel");
+      ScreenManager.SetActive("Canvas", "LoadingPanel");
       // Waits 1.5 seconds so the loading panel is on screen before an ad or scene load.
       Invoke("ProcessInterstitial", 1.5f);
     }
@@ -338,7 +338,7 @@ public class TransitionManager : MonoBehaviour {
     if (id == "RestartButton") {
       Game.Menu();
       ScreenManager.GetChild("Canvas", "LoadingPanel").GetComponent<Loading>().loadingBar.fillAmount = 0f;
-      GameObject loadingPanel = ScreenManager.SetActive("Canvas", "LoadingPanel");
+      ScreenManager.SetActive("Canvas", "LoadingPanel");
       Invoke("ProcessInterstitial", 1.5f);
     }
 
