@@ -82,8 +82,8 @@ public class Enemy : MonoBehaviour
         // randomPosition is set, otherwise the serialized index, which defaults to 0.
         if (!editorPosition)
         {
-            int position = Random.Range(0, paths.Length);
-            index = randomPosition ? position : index;
+            int randomIndex = Random.Range(0, paths.Length);
+            index = randomPosition ? randomIndex : index;
             transform.position = paths[index].transform.position;
         }
         if (patrol)

@@ -96,26 +96,26 @@ public class GamePlay : MonoBehaviour
                     PlayerPrefs.SetInt("Tutorial", 1);
                 }
                 string data = levels[PlayerPrefs.GetInt("Level")].GetComponent<WaveUnlocking>().data;
-                int unco = PlayerPrefs.GetInt(data);
+                int unlocked = PlayerPrefs.GetInt(data);
                 int current = PlayerPrefs.GetInt("WaveIndex");
                 // Unlocks only when the wave just cleared is the newest unlocked one. Waves are
                 // capped at index 4, and past that the next of up to 5 levels opens at wave 0
                 // unless it is open already.
-                if (current == unco)
+                if (current == unlocked)
                 {
-                    unco ++;
-                    if (unco > 4)
+                    unlocked ++;
+                    if (unlocked > 4)
                     {
-                        unco = 4;
-                        int glevel = PlayerPrefs.GetInt("Level");
-                        if (glevel < 4)
+                        unlocked = 4;
+                        int level = PlayerPrefs.GetInt("Level");
+                        if (level < 4)
                         {
-                            string nData = levels[glevel + 1].GetComponent<WaveUnlocking>().data;
-                            PlayerPrefs.SetInt(nData, Mathf.Max(PlayerPrefs.GetInt(nData), 0));
-                            PlayerPrefs.SetInt("Level", glevel + 1);
+                            string nextData = levels[level + 1].GetComponent<WaveUnlocking>().data;
+                            PlayerPrefs.SetInt(nextData, Mathf.Max(PlayerPrefs.GetInt(nextData), 0));
+                            PlayerPrefs.SetInt("Level", level + 1);
                         }
                     }
-                    PlayerPrefs.SetInt(data, unco);
+                    PlayerPrefs.SetInt(data, unlocked);
                 }
             }
             if (IsTimeOut())

@@ -80,9 +80,9 @@ public class SpecialBullet : MonoBehaviour {
     // Only a living Enemy ends the flight; other hits are ignored.
     if (collision.transform.GetComponentInParent<Enemy>() && collision.transform.GetComponentInParent<Enemy>().isAlive) {
       hasTarget = false;
-      MeshRenderer[] rendos = GetComponentsInChildren<MeshRenderer>();
-      for (int i = 0; i < rendos.Length; i++) {
-        rendos[i].enabled = false;
+      MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+      for (int i = 0; i < renderers.Length; i++) {
+        renderers[i].enabled = false;
       }
 
       GetComponent<CapsuleCollider>().enabled = false;
