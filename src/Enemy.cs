@@ -494,8 +494,8 @@ public class Enemy : MonoBehaviour
                 if (isBoss)
                 {
                     GetComponent<Rigidbody>().isKinematic = true;
-                    GetComponent<Rigidbody>().velocity = Vector2.zero;
-                    GetComponent<Rigidbody>().angularVelocity = Vector2.zero;
+                    GetComponent<Rigidbody>().velocity = Vector3.zero;
+                    GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
                 }
                 alert = false;
                 patrol = false;

@@ -856,8 +856,8 @@ public class Player : MonoBehaviour {
                             // cancel the knock-back. It is then restored to its earlier state, not
                             // simply switched back on.
                             var wasEnabled = e.GetComponent<NavMeshAgent> ().enabled;
-                            e.GetComponent<Rigidbody> ().velocity = Vector2.zero;
-                            e.GetComponent<Rigidbody> ().angularVelocity = Vector2.zero;
+                            e.GetComponent<Rigidbody> ().velocity = Vector3.zero;
+                            e.GetComponent<Rigidbody> ().angularVelocity = Vector3.zero;
                             e.GetComponent<NavMeshAgent> ().enabled = false;
                             e.GetComponent<Rigidbody> ().AddForce (CurrentGun.barrel.transform.forward * 500);
                             e.GetComponent<Rigidbody> ().AddForce (0, 1000, 0);

@@ -33,8 +33,8 @@ public class ScreenManager : MonoBehaviour {
     else {
     	DontDestroyOnLoad(this.gameObject);
       Instance = this;
-      // -1 is the value of SleepTimeout.NeverSleep, which keeps the screen on.
-      Screen.sleepTimeout = -1; //SleepTimeout.NeverSleep;
+      // Keeps the screen on.
+      Screen.sleepTimeout = SleepTimeout.NeverSleep;
       Screen.fullScreen = true;
     }
 	}

@@ -52,6 +52,11 @@ namespace UnityEngine
         }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Screen
     {
         public static int sleepTimeout;
