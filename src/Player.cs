@@ -172,7 +172,7 @@ public class Player : MonoBehaviour {
         // when randomPosition is set, and index 0 otherwise. With the editor position, the player
         // starts running toward the first path point instead.
         if (!editorPosition) {
-            int randomIndex = UnityEngine.Random.Range(0, paths.Length);
+            int randomIndex = Random.Range(0, paths.Length);
             index = randomPosition ? randomIndex : index;
             transform.position = paths[index].transform.position;
         }
